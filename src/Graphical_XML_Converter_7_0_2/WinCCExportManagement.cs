@@ -28,7 +28,7 @@ namespace WinCC_Exporter
 
         public void SetPDLFilesnames(string[] FileNames)
         {
-            Regex r = new Regex(@"\\");
+            Regex r = new Regex(@"[\\/]");
             listpdlFileNames.Clear();
             foreach (string s in FileNames)
             {
@@ -89,7 +89,7 @@ namespace WinCC_Exporter
                     Thread.Sleep(500);
                     doc = wincc.Documents.Open(kvp.Value, HMIOpenDocumentType.hmiODTOpenForRead);
                     isThisFUCO = false;
-                    fstream = new StreamWriter(this.OutputFolder + "\\" + kvp.Key + ".xml", false);
+                    fstream = new StreamWriter(this.OutputFolder + Path.DirectorySeparatorChar + kvp.Key + ".xml", false);
                     fstream.WriteLine("<?xml version =\"1.0\" encoding=\"ISO-8859-5\"?>");
                     fstream.WriteLine("<Display name =\"" + kvp.Key + ".pdl" + "\" Width=\"" + doc.Width.value.ToString() + "\" Height=\"" + doc.Height.value.ToString() + "\" BackColor= \"" + doc.BackColor.value.ToString() + "\">");
                     if (doc.HMIObjects.Count > 0 && doc.HMIObjects != null)
@@ -350,8 +350,8 @@ namespace WinCC_Exporter
                     string emfFileName = this.outputFolder + ((IHMIDocument)obj.Parent).Name.Remove(((IHMIDocument)obj.Parent).Name.Length - 4) + "_" + ((HMIProperty)obj.ObjectName).value.ToString() + ".emf";
                     if (!File.Exists(emfFileName))
                     {
-                        string tmpemfFileName = this.outputFolder + "\\" + xmlLegal(((IHMIDocument)obj.Parent).Name.Remove(((IHMIDocument)obj.Parent).Name.Length - 4)) + "_" + ((HMIProperty)obj.ObjectName).value.ToString() + ".emf";
-                        string tmpwmfFileName = this.outputFolder + "\\" + xmlLegal(((IHMIDocument)obj.Parent).Name.Remove(((IHMIDocument)obj.Parent).Name.Length - 4)) + "_" + ((HMIProperty)obj.ObjectName).value.ToString() + ".wmf";
+                        string tmpemfFileName = this.outputFolder + Path.DirectorySeparatorChar + xmlLegal(((IHMIDocument)obj.Parent).Name.Remove(((IHMIDocument)obj.Parent).Name.Length - 4)) + "_" + ((HMIProperty)obj.ObjectName).value.ToString() + ".emf";
+                        string tmpwmfFileName = this.outputFolder + Path.DirectorySeparatorChar + xmlLegal(((IHMIDocument)obj.Parent).Name.Remove(((IHMIDocument)obj.Parent).Name.Length - 4)) + "_" + ((HMIProperty)obj.ObjectName).value.ToString() + ".wmf";
 
                         obj.Selected = true;
                         ((IHMIDocument)obj.Parent).Export(HMIImportExportType.hmiRIT_EMF, tmpemfFileName);
@@ -480,15 +480,15 @@ namespace WinCC_Exporter
                 string strWmfFileName = xmlLegal(typename) + ".wmf";
 
                 // given the file name, we know this was already exported
-                if (!File.Exists(outputFolder + "\\" + strEmfFileName))
+                if (!File.Exists(outputFolder + Path.DirectorySeparatorChar + strEmfFileName))
                 {
                     obj.Selected = true;
-                    ((IHMIDocument)obj.Parent).Export(HMIImportExportType.hmiRIT_EMF, outputFolder + "\\" + strEmfFileName);
+                    ((IHMIDocument)obj.Parent).Export(HMIImportExportType.hmiRIT_EMF, outputFolder + Path.DirectorySeparatorChar + strEmfFileName);
                 }
 
-                if (!File.Exists(outputFolder + "\\" + strWmfFileName))
+                if (!File.Exists(outputFolder + Path.DirectorySeparatorChar + strWmfFileName))
                 {
-                    if (!convertEMFtoWMF(outputFolder + "\\" + strEmfFileName, outputFolder + "\\" + strWmfFileName))
+                    if (!convertEMFtoWMF(outputFolder + Path.DirectorySeparatorChar + strEmfFileName, outputFolder + Path.DirectorySeparatorChar + strWmfFileName))
                     { return false; }
                 }
 
@@ -496,12 +496,12 @@ namespace WinCC_Exporter
                 {
                     frstream.WriteLine(" imagefile=\"" + xmlLegal(typename) + ".png\"");
                     //BT288: Damit alle Bilder wirklich Geschrieben sind muss das File geschlossen werden
-                    FileStream fs = File.Open(outputFolder + "\\" + xmlLegal(typename) + ".wmf", FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+                    FileStream fs = File.Open(outputFolder + Path.DirectorySeparatorChar + xmlLegal(typename) + ".wmf", FileMode.Open, FileAccess.ReadWrite, FileShare.None);
                     fs.Close();
                     //BT289: First check, if the object type.png already exists, before converting it again
-                    if (!File.Exists(outputFolder + "\\" + typename + ".png"))
+                    if (!File.Exists(outputFolder + Path.DirectorySeparatorChar + typename + ".png"))
                     {
-                        if (!convertWMFtoPNG(outputFolder + "\\" + xmlLegal(typename) + ".wmf"))
+                        if (!convertWMFtoPNG(outputFolder + Path.DirectorySeparatorChar + xmlLegal(typename) + ".wmf"))
                         { return false; }
                     }
 
@@ -532,11 +532,11 @@ namespace WinCC_Exporter
             try
             {
                 string emf2wmffilePath = string.Empty;
-                string[] subsoftwarepath = Assembly.GetExecutingAssembly().Location.Split('\\');
+                string[] subsoftwarepath = Assembly.GetExecutingAssembly().Location.Split('\\', '/');
                 string exe = string.Empty;
                 for (int i = 0; i < subsoftwarepath.Length - 1; i++)
                 {
-                    emf2wmffilePath = emf2wmffilePath + subsoftwarepath[i].ToString() + "\\";
+                    emf2wmffilePath = emf2wmffilePath + subsoftwarepath[i].ToString() + Path.DirectorySeparatorChar;
                 }
                 string emf_path = emf2wmffilePath + "emf2wmf.exe";
                 string extparam = "\"" + emffile + "\" \"" + wmffile + "\"";
