@@ -263,7 +263,7 @@ namespace WinCC_Exporter
                         {
                             long j = i[k];
                             lineCoordinate += j.ToString().Trim();
-                            if (k < i.Length)
+                            if (k < i.Length - 1)
                             {
                                 lineCoordinate += "/";
                             }
@@ -567,7 +567,7 @@ namespace WinCC_Exporter
                 using (Image WMIImage = Image.FromFile(wmffile))
                 {
                     if (wmffile != null)
-                    { WMIImage.Save(wmffile.Remove(wmffile.Length - 4) + ".png", System.Drawing.Imaging.ImageFormat.Png); }
+                    { using (Bitmap bitmap = new Bitmap(WMIImage)) bitmap.Save(wmffile.Remove(wmffile.Length - 4) + ".png", System.Drawing.Imaging.ImageFormat.Png); }
                 }
             }
             catch (System.Exception ex)
