@@ -1,0 +1,33 @@
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Xunit;
+
+namespace WinCC_Exporter.Tests
+{
+    public class ImageTests
+    {
+        [Fact]
+        public void WritesImagesOfSymbolsAndGraphicObjectsAndLineCoordinates()
+        {
+            // Overview.pdl comes last: under Mono, WriteXMLFile's closing scan of the processes throws on an emf2wmf
+            // that has exited but is not reaped yet (see README.md); the next picture's wait leaves time to reap it
+            Graphical_XML_Converter form = ConversionTests.Convert(out string output, ConversionTests.Picture("Symbols.pdl"), ConversionTests.Picture("Overview.pdl"));
+
+            XElement[] objects = ConversionTests.ReadDisplay(output, "Symbols.xml").Elements("HMIObject").ToArray();
+            Assert.Equal("Pump.png", (string)objects[0].Attribute("imagefile"));
+            using (Image pump = Image.FromFile(Path.Combine(output, "Pump.png")))
+            {
+                Assert.Equal(ImageFormat.Png, pump.RawFormat);
+                Assert.Equal(new Size(40, 30), pump.Size);
+            }
+            Assert.Equal("Tank_Valve", (string)objects[1].Attribute("LinkDestination"));
+            Assert.Equal("Symbols_Logo.png", (string)objects[2].Attribute("imagefile"));
+            Assert.True(File.Exists(Path.Combine(output, "Symbols_Logo.png")));
+            Assert.Equal("10/20;110/20", (string)objects[3].Attribute("coordinates"));
+            Assert.Equal(0, form.exportManagement.countErrors);
+        }
+    }
+}
