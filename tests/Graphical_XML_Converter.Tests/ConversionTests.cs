@@ -34,9 +34,7 @@ namespace WinCC_Exporter.Tests
         [Fact]
         public void WritesPictureAndLogsFileThatIsNotOne()
         {
-            string notAPicture = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdl");
-            File.WriteAllText(notAPicture, "not a picture");
-            Graphical_XML_Converter form = Convert(out string output, Picture("Overview.pdl"), notAPicture);
+            Graphical_XML_Converter form = Convert(out string output, Picture("Overview.pdl"), Picture("NotAPicture.pdl"));
 
             XElement display = ReadDisplay(output, "Overview.xml");
             Assert.Equal(new[] { "Overview.pdl", "800", "600", "16777215" },
@@ -49,8 +47,9 @@ namespace WinCC_Exporter.Tests
             Assert.Equal("return GetTagFloat_Tank_Volume_;", (string)objects[2].Attribute("OutputValueVarName"));
             Assert.Equal("Pumps", (string)objects[3].Attribute("Action"));
 
-            Assert.Contains("ERROR wirteXMLFILE 2: " + Path.GetFileNameWithoutExtension(notAPicture), form.txtLog.Text);
+            Assert.Contains("ERROR wirteXMLFILE 2: NotAPicture", form.txtLog.Text);
             Assert.Equal(1, form.exportManagement.countErrors);
+            Directory.Delete(output, true);
         }
     }
 }

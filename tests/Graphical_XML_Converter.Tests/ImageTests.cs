@@ -28,6 +28,7 @@ namespace WinCC_Exporter.Tests
             Assert.True(File.Exists(Path.Combine(output, "Symbols_Logo.png")));
             Assert.Equal("10/20;110/20", (string)objects[3].Attribute("coordinates"));
             Assert.Equal(0, form.exportManagement.countErrors);
+            Directory.Delete(output, true);
         }
     }
 }
