@@ -90,7 +90,7 @@ namespace WinCC_Exporter
                     doc = wincc.Documents.Open(kvp.Value, HMIOpenDocumentType.hmiODTOpenForRead);
                     isThisFUCO = false;
                     fstream = new StreamWriter(this.OutputFolder + Path.DirectorySeparatorChar + kvp.Key + ".xml", false);
-                    fstream.WriteLine("<?xml version =\"1.0\" encoding=\"ISO-8859-5\"?>");
+                    fstream.WriteLine("<?xml version =\"1.0\" encoding=\"UTF-8\"?>");
                     fstream.WriteLine("<Display name =\"" + kvp.Key + ".pdl" + "\" Width=\"" + doc.Width.value.ToString() + "\" Height=\"" + doc.Height.value.ToString() + "\" BackColor= \"" + doc.BackColor.value.ToString() + "\">");
                     if (doc.HMIObjects.Count > 0 && doc.HMIObjects != null)
                     {
@@ -219,7 +219,7 @@ namespace WinCC_Exporter
                         }
                         propertyName = property.Name.Replace(" ", "_");
                         propertyValue = property.value.ToString().Trim(strForbidden.ToCharArray());
-                        fstream.WriteLine(" " + propertyName + "=\"" + propertyValue + "\"");
+                        fstream.WriteLine(" " + propertyName + "=\"" + System.Security.SecurityElement.Escape(propertyValue) + "\"");
 
                         if (obj.Type.ToString().Equals("HMIIOField") && property.Name.ToString().Equals("OutputValue"))
                         {
@@ -317,7 +317,7 @@ namespace WinCC_Exporter
                                                 string val = oActionA.SourceCode.ToString().Remove(0, (oActionA.SourceCode.IndexOf("#define PIC_") - 1));
                                                 val = val.Remove(val.Length - 4);
                                                 string[] pieces = val.Split('"');
-                                                val = pieces[0];
+                                                val = pieces[1];
 
                                                 strChange = val.Remove(val.Length - 4);
                                                 break;
@@ -518,7 +518,7 @@ namespace WinCC_Exporter
 
         private string xmlLegal(string txt)
         {
-            string[] invalidchars = { "!", "@", "#", "$", "%", "^", "&", "*", "(", ")", "?", "<", ">", "/", };
+            string[] invalidchars = { "!", "@", "#", "$", "%", "^", "&", "*", "(", ")", "?", "<", ">", "/", "\"", };
             foreach (string x in invalidchars)
             {
                 txt = txt.Replace(x, "_");

@@ -27,8 +27,7 @@ namespace WinCC_Exporter.Tests
 
         internal static XElement ReadDisplay(string output, string name)
         {
-            // the engine declares ISO-8859-5 but writes UTF-8
-            return XElement.Parse(File.ReadAllText(Path.Combine(output, name)));
+            return XElement.Load(Path.Combine(output, name));
         }
 
         [Fact]
@@ -40,12 +39,13 @@ namespace WinCC_Exporter.Tests
             Assert.Equal(new[] { "Overview.pdl", "800", "600", "16777215" },
                 new[] { "name", "Width", "Height", "BackColor" }.Select(a => (string)display.Attribute(a)));
             XElement[] objects = display.Elements("HMIObject").ToArray();
-            Assert.Equal(new[] { "HMIRectangle", "HMIIOField", "HMIIOField", "HMIButton" }, objects.Select(o => (string)o.Attribute("objtype")));
-            Assert.Equal(new[] { "Tank", "20", "40", "200", "300" },
-                new[] { "ObjectName", "Left", "Top", "Width", "Height" }.Select(a => (string)objects[0].Attribute(a)));
+            Assert.Equal(new[] { "HMIRectangle", "HMIIOField", "HMIIOField", "HMIButton", "HMIButton" }, objects.Select(o => (string)o.Attribute("objtype")));
+            Assert.Equal(new[] { "Tank", "20", "40", "200", "300", "Füllstand \"T1\" & <Zulauf>" },
+                new[] { "ObjectName", "Left", "Top", "Width", "Height", "ToolTipText" }.Select(a => (string)objects[0].Attribute(a)));
             Assert.Equal("Tank_Level", (string)objects[1].Attribute("OutputValueVarName"));
-            Assert.Equal("return GetTagFloat_Tank_Volume_;", (string)objects[2].Attribute("OutputValueVarName"));
+            Assert.Equal("return GetTagFloat__Tank_Volume__;", (string)objects[2].Attribute("OutputValueVarName"));
             Assert.Equal("Pumps", (string)objects[3].Attribute("Action"));
+            Assert.Equal("Boiler", (string)objects[4].Attribute("Action"));
 
             Assert.Contains("ERROR wirteXMLFILE 2: NotAPicture", form.txtLog.Text);
             Assert.Equal(1, form.exportManagement.countErrors);
