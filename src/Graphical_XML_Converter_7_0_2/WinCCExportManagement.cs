@@ -549,6 +549,7 @@ namespace WinCC_Exporter
                 start_emf_converter.StartInfo = startInfo;
                 start_emf_converter.Start();
                 string sOut = start_emf_converter.StandardError.ReadToEnd();
+                start_emf_converter.WaitForExit();
                 start_emf_converter.Close();
             }
             catch (System.Exception ex)

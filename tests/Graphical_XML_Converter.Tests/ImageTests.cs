@@ -12,9 +12,7 @@ namespace WinCC_Exporter.Tests
         [Fact]
         public void WritesImagesOfSymbolsAndGraphicObjectsAndLineCoordinates()
         {
-            // Overview.pdl comes last: under Mono, WriteXMLFile's closing scan of the processes throws on an emf2wmf
-            // that has exited but is not reaped yet (see README.md); the next picture's wait leaves time to reap it
-            Graphical_XML_Converter form = ConversionTests.Convert(out string output, ConversionTests.Picture("Symbols.pdl"), ConversionTests.Picture("Overview.pdl"));
+            Graphical_XML_Converter form = ConversionTests.Convert(out string output, ConversionTests.Picture("Symbols.pdl"));
 
             XElement[] objects = ConversionTests.ReadDisplay(output, "Symbols.xml").Elements("HMIObject").ToArray();
             Assert.Equal("Pump.png", (string)objects[0].Attribute("imagefile"));
