@@ -89,6 +89,7 @@ namespace WinCC_Exporter
                     Thread.Sleep(500);
                     doc = wincc.Documents.Open(kvp.Value, HMIOpenDocumentType.hmiODTOpenForRead);
                     isThisFUCO = false;
+                    CurrentObjectList.Clear();
                     fstream = new StreamWriter(this.OutputFolder + Path.DirectorySeparatorChar + kvp.Key + ".xml", false);
                     fstream.WriteLine("<?xml version =\"1.0\" encoding=\"UTF-8\"?>");
                     fstream.WriteLine("<Display name =\"" + kvp.Key + ".pdl" + "\" Width=\"" + doc.Width.value.ToString() + "\" Height=\"" + doc.Height.value.ToString() + "\" BackColor= \"" + doc.BackColor.value.ToString() + "\">");
@@ -105,7 +106,7 @@ namespace WinCC_Exporter
                             if (!readStandardObject(obj, fstream))
                             {
                                 myForm.AddLogInfoText("  Couldn't create WinCC object : '" + obj.Type.ToString() + "' !");
-                                break;
+                                continue;
                             }
                             myForm.AddLogInfoText("  WinCC :     '" + obj.Type.ToString() + "' converted!");
                         }
@@ -219,6 +220,12 @@ namespace WinCC_Exporter
                         }
                         propertyName = property.Name.Replace(" ", "_");
                         propertyValue = property.value.ToString().Trim(strForbidden.ToCharArray());
+                        if (isCustom(obj) && property.Name.Equals("type"))
+                        {
+                            // createSymbols writes the type of a hosted custom object
+                            CurrentObjectList.Add(new HostedCustomObject(((HMIProperty)obj.ObjectName).value.ToString(), propertyValue));
+                            continue;
+                        }
                         fstream.WriteLine(" " + propertyName + "=\"" + System.Security.SecurityElement.Escape(propertyValue) + "\"");
 
                         if (obj.Type.ToString().Equals("HMIIOField") && property.Name.ToString().Equals("OutputValue"))
@@ -277,7 +284,7 @@ namespace WinCC_Exporter
                 {
                     if (customName.Length > 0)
                     {
-                        fstream.WriteLine(" LinkDestination=\"" + customName + "\"");
+                        fstream.WriteLine(" LinkDestination=\"" + System.Security.SecurityElement.Escape(customName) + "\"");
                     }
                 }
                 if (isWithActions(obj))
@@ -414,21 +421,21 @@ namespace WinCC_Exporter
 
         private bool isDynamicDialogNormalConnection(string strSourceCode)
         {
-            if (strSourceCode.CompareTo("/") > 0)
+            if (strSourceCode.Contains("/"))
             {
                 return false;
             }
-            else if (strSourceCode.CompareTo("+") > 0)
-            {
-                return false;
-            }
-
-            else if (strSourceCode.CompareTo("*") > 0)
+            else if (strSourceCode.Contains("+"))
             {
                 return false;
             }
 
-            else if (strSourceCode.CompareTo("-") > 0)
+            else if (strSourceCode.Contains("*"))
+            {
+                return false;
+            }
+
+            else if (strSourceCode.Contains("-"))
             {
                 return false;
             }
@@ -463,7 +470,7 @@ namespace WinCC_Exporter
                     {
                         if (hfco.Name.Equals(((HMIProperty)obj.ObjectName).value))
                         {
-                            type = " type=\"" + hfco.Type.ToString();
+                            type = " type=\"" + System.Security.SecurityElement.Escape(hfco.Type.ToString());
                             if (hfco.Type.ToString().Contains("VALVE"))
                             { type = type + valveCrap; }
                             type = type + "\"";
@@ -589,7 +596,7 @@ namespace WinCC_Exporter
                 strRV = varTrigger.VarName;
                 return strRV;
             }
-            else if (prop.Dynamic.GetType().ToString().Equals("HMIDynamicDialog"))
+            else if (prop.DynamicStateType == HMIDynamicStateType.hmiDST_Script)
             {
                 HMIDynamicDialog dynDialog = (HMIDynamicDialog)prop.Dynamic;
                 string dynDialogtoDisplay = string.Empty;
