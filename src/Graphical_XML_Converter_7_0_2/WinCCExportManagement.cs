@@ -457,7 +457,7 @@ namespace WinCC_Exporter
             return false;
         }
 
-        private bool createSymbols(HMIObject obj, string valveCrap, ref StreamWriter frstream, bool hasthisDynamic)
+        private bool createSymbols(HMIObject obj, string currentVariable, ref StreamWriter frstream, bool hasthisDynamic)
         {
             ((IHMIDocument)obj.Parent).Selection.DeleteAll();
             string type = string.Empty;
@@ -472,7 +472,7 @@ namespace WinCC_Exporter
                         {
                             type = " type=\"" + System.Security.SecurityElement.Escape(hfco.Type.ToString());
                             if (hfco.Type.ToString().Contains("VALVE"))
-                            { type = type + valveCrap; }
+                            { type = type + currentVariable; }
                             type = type + "\"";
                             frstream.WriteLine(type);
                             typename = hfco.Type.ToString().Replace("@", "");
@@ -572,10 +572,10 @@ namespace WinCC_Exporter
         {
             try
             {
-                using (Image WMIImage = Image.FromFile(wmffile))
+                using (Image wmfImage = Image.FromFile(wmffile))
                 {
                     if (wmffile != null)
-                    { using (Bitmap bitmap = new Bitmap(WMIImage)) bitmap.Save(wmffile.Remove(wmffile.Length - 4) + ".png", System.Drawing.Imaging.ImageFormat.Png); }
+                    { using (Bitmap bitmap = new Bitmap(wmfImage)) bitmap.Save(wmffile.Remove(wmffile.Length - 4) + ".png", System.Drawing.Imaging.ImageFormat.Png); }
                 }
             }
             catch (System.Exception ex)
