@@ -268,8 +268,7 @@ namespace WinCC_Exporter
                     {
                         for (int k = 0; k < i.Length; k++)
                         {
-                            long j = i[k];
-                            lineCoordinate += j.ToString().Trim();
+                            lineCoordinate += i[k].ToString();
                             if (k < i.Length - 1)
                             {
                                 lineCoordinate += "/";
@@ -540,7 +539,6 @@ namespace WinCC_Exporter
             {
                 string emf2wmffilePath = string.Empty;
                 string[] subsoftwarepath = Assembly.GetExecutingAssembly().Location.Split('\\', '/');
-                string exe = string.Empty;
                 for (int i = 0; i < subsoftwarepath.Length - 1; i++)
                 {
                     emf2wmffilePath = emf2wmffilePath + subsoftwarepath[i].ToString() + Path.DirectorySeparatorChar;
@@ -555,7 +553,7 @@ namespace WinCC_Exporter
                 startInfo.RedirectStandardError = true;
                 start_emf_converter.StartInfo = startInfo;
                 start_emf_converter.Start();
-                string sOut = start_emf_converter.StandardError.ReadToEnd();
+                start_emf_converter.StandardError.ReadToEnd();
                 start_emf_converter.WaitForExit();
                 start_emf_converter.Close();
             }
