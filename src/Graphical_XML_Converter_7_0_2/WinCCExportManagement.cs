@@ -78,7 +78,7 @@ namespace WinCC_Exporter
             {
                 filesConvertedCount += 1;
                 myForm.AddLogInfoText("---------------------------------------------------------------------------------------------------------------");
-                myForm.AddLogInfoText("Start creating XML file '" + kvp.Key.ToString() + "' " + filesConvertedCount.ToString());
+                myForm.AddLogInfoText("Start creating XML file '" + kvp.Key + "' " + filesConvertedCount.ToString());
                 myForm.AddLogInfoText("---------------------------------------------------------------------------------------------------------------");
 
                 StreamWriter fstream = null;
@@ -120,7 +120,7 @@ namespace WinCC_Exporter
                 }
                 catch (System.Runtime.InteropServices.COMException ex)
                 {
-                    myForm.AddLogInfoText("ERROR wirteXMLFILE 2: " + kvp.Key.ToString() + " " + ex.Message + " " + ex.Source);
+                    myForm.AddLogInfoText("ERROR wirteXMLFILE 2: " + kvp.Key + " " + ex.Message + " " + ex.Source);
                     countErrors++;
                     continue;
                 }
@@ -214,7 +214,7 @@ namespace WinCC_Exporter
                             if (customName.Length < 1)
                             {
                                 customName = getDynamicTag(property);
-                                currentVariable = currentVariable + "_" + property.Name.ToString();
+                                currentVariable = currentVariable + "_" + property.Name;
                             }
 
                         }
@@ -228,7 +228,7 @@ namespace WinCC_Exporter
                         }
                         fstream.WriteLine(" " + propertyName + "=\"" + System.Security.SecurityElement.Escape(propertyValue) + "\"");
 
-                        if (obj.Type.ToString().Equals("HMIIOField") && property.Name.ToString().Equals("OutputValue"))
+                        if (obj.Type.ToString().Equals("HMIIOField") && property.Name.Equals("OutputValue"))
                         {
                             if (property.DynamicStateType == HMIDynamicStateType.hmiDST_Trigger)
                             {
@@ -313,14 +313,14 @@ namespace WinCC_Exporter
                                         if (action.ActionType == HMIActionType.hmiAT_Script)
                                         {
                                             HMIScriptInfo oActionA = (HMIScriptInfo)action;
-                                            if (!oActionA.SourceCode.ToString().Contains("#define PIC_"))
+                                            if (!oActionA.SourceCode.Contains("#define PIC_"))
                                             {
                                                 strChange = string.Empty;
                                                 break;
                                             }
                                             else
                                             {
-                                                string val = oActionA.SourceCode.ToString().Remove(0, (oActionA.SourceCode.IndexOf("#define PIC_") - 1));
+                                                string val = oActionA.SourceCode.Remove(0, (oActionA.SourceCode.IndexOf("#define PIC_") - 1));
                                                 val = val.Remove(val.Length - 4);
                                                 string[] pieces = val.Split('"');
                                                 val = pieces[1];
@@ -408,7 +408,7 @@ namespace WinCC_Exporter
             {
                 foreach (HMIProperty property in obj.Properties)
                 {
-                    if (property.Name.ToString().Equals("type"))
+                    if (property.Name.Equals("type"))
                     {
                         return false;
                     }
@@ -469,12 +469,12 @@ namespace WinCC_Exporter
                     {
                         if (hfco.Name.Equals(((HMIProperty)obj.ObjectName).value))
                         {
-                            type = " type=\"" + System.Security.SecurityElement.Escape(hfco.Type.ToString());
-                            if (hfco.Type.ToString().Contains("VALVE"))
+                            type = " type=\"" + System.Security.SecurityElement.Escape(hfco.Type);
+                            if (hfco.Type.Contains("VALVE"))
                             { type = type + currentVariable; }
                             type = type + "\"";
                             frstream.WriteLine(type);
-                            typename = hfco.Type.ToString().Replace("@", "");
+                            typename = hfco.Type.Replace("@", "");
 
                         }
                     }
@@ -541,7 +541,7 @@ namespace WinCC_Exporter
                 string[] subsoftwarepath = Assembly.GetExecutingAssembly().Location.Split('\\', '/');
                 for (int i = 0; i < subsoftwarepath.Length - 1; i++)
                 {
-                    emf2wmffilePath = emf2wmffilePath + subsoftwarepath[i].ToString() + Path.DirectorySeparatorChar;
+                    emf2wmffilePath = emf2wmffilePath + subsoftwarepath[i] + Path.DirectorySeparatorChar;
                 }
                 string emf_path = emf2wmffilePath + "emf2wmf.exe";
                 string extparam = "\"" + emffile + "\" \"" + wmffile + "\"";
@@ -598,9 +598,9 @@ namespace WinCC_Exporter
             {
                 HMIDynamicDialog dynDialog = (HMIDynamicDialog)prop.Dynamic;
                 string dynDialogtoDisplay = string.Empty;
-                if (isDynamicDialogNormalConnection(dynDialog.SourceCode.ToString()))
+                if (isDynamicDialogNormalConnection(dynDialog.SourceCode))
                 {
-                    dynDialogtoDisplay = dynDialog.SourceCode.ToString();
+                    dynDialogtoDisplay = dynDialog.SourceCode;
                     dynDialogtoDisplay = dynDialogtoDisplay.Replace("'", "");
                     strRV = dynDialogtoDisplay;
                 }
